@@ -23,6 +23,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void SetState(GameState state)
     {
+        _state = state;
         for (int i = 0; i < _stateObjects.Length; i++)
         {
             _stateObjects[i].SetActive((int)state == i);

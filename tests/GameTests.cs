@@ -21,6 +21,7 @@ public class GameTests : IDisposable
 
     public void Dispose() => Console.SetOut(_console);
 
+    private GameManager Manager => _scene["GameManager"].GetComponent<GameManager>();
     private Playing Playing => _scene["Playing"].GetComponent<Playing>();
     private string ExpectedRune => Scene.RuneNames[Playing.SequenceList[Playing.CurrentRuneIndex]];
     private string[] ActiveStates => StateObjects.Where(name => _scene[name].activeSelf).ToArray();
@@ -76,6 +77,7 @@ public class GameTests : IDisposable
     {
         Wait(.5f);
         Assert.Equal(new[] { "Intro" }, ActiveStates);
+        Assert.Equal(GameManager.GameState.Intro, Manager._state);
         Key();
         Wait(1f);
         Assert.Equal(new[] { "Intro" }, ActiveStates);
@@ -85,6 +87,7 @@ public class GameTests : IDisposable
         Assert.True(Alpha("title") < 1f);
         WaitFor(() => _scene["Playing"].activeSelf);
         Assert.Equal(new[] { "Playing" }, ActiveStates);
+        Assert.Equal(GameManager.GameState.Playing, Manager._state);
     }
 
     [Fact]
@@ -139,6 +142,7 @@ public class GameTests : IDisposable
         Assert.Equal(new[] { "Playing" }, ActiveStates);
         PlaySequence();
         Assert.Equal(new[] { "Win" }, ActiveStates);
+        Assert.Equal(GameManager.GameState.Win, Manager._state);
     }
 
     [Fact]
@@ -215,6 +219,7 @@ public class GameTests : IDisposable
         for (int i = 0; i < 3; i++)
             MakeMistake();
         Assert.Equal(new[] { "GameOver" }, ActiveStates);
+        Assert.Equal(GameManager.GameState.GameOver, Manager._state);
         Assert.True(Alpha("evilFigure") < .3f);
         Assert.True(_scene["gameOverBuff"].transform.localScale.x < .2f);
         TakeOutput();
@@ -230,6 +235,19 @@ public class GameTests : IDisposable
         WaitFor(() => _scene["Playing"].activeSelf);
         Assert.Equal(new[] { "Playing" }, ActiveStates);
         Assert.Equal(.25f, Speed("evilGuy"));
+    }
+
+    [Fact]
+    public void EvilGuyStaysTransparentDuringPlayAndFadesInWhenPlayEnds()
+    {
+        StartPlaying();
+        _scene["evilFigure"].transform.parent = null;
+        Wait(1f);
+        Assert.Equal(0f, Alpha("evilFigure"));
+
+        Manager.SetState(GameManager.GameState.Win);
+        Wait(.5f);
+        Assert.Equal(1f, Alpha("evilFigure"));
     }
 
     [Fact]
