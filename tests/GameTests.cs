@@ -72,6 +72,28 @@ public class GameTests : IDisposable
         Click(Scene.RuneNames[Playing.SequenceList[Playing.CurrentRuneIndex + 1]]);
     }
 
+    /// <summary>
+    /// A Win or Game Over screen: its buff grows from a dot, plays the sound and shows the text; a key
+    /// before the screen's timer is ignored, and one after it fades the text out and starts play again.
+    /// </summary>
+    private void PassScreen(string prefix)
+    {
+        Assert.True(_scene[prefix + "Buff"].transform.localScale.x < .2f);
+        TakeOutput();
+        WaitFor(() => !_scene[prefix + "Buff"].activeSelf);
+        Assert.Contains("sound: " + prefix, TakeOutput());
+        Assert.True(_scene[prefix + "Text"].activeSelf);
+
+        Key();
+        Wait(.5f);
+        Assert.Equal(1f, Alpha(prefix + "Text"));
+        Key();
+        WaitFor(() => _scene["Playing"].activeSelf);
+        Assert.Equal(new[] { "Playing" }, ActiveStates);
+        Assert.False(_scene[prefix + "Text"].activeSelf);
+        Assert.True(_scene[prefix + "Buff"].activeSelf);
+    }
+
     [Fact]
     public void IntroWaitsForItsTimerThenAKeyFadesTheTitleAndStartsPlay()
     {
@@ -188,20 +210,7 @@ public class GameTests : IDisposable
         StartPlaying();
         for (int i = 0; i < 3; i++)
             PlaySequence();
-        Assert.True(_scene["winBuff"].transform.localScale.x < .2f);
-        TakeOutput();
-        WaitFor(() => !_scene["winBuff"].activeSelf);
-        Assert.Contains("sound: win", TakeOutput());
-        Assert.True(_scene["winText"].activeSelf);
-
-        Key();
-        Wait(.5f);
-        Assert.Equal(1f, Alpha("winText"));
-        Key();
-        WaitFor(() => _scene["Playing"].activeSelf);
-        Assert.Equal(new[] { "Playing" }, ActiveStates);
-        Assert.False(_scene["winText"].activeSelf);
-        Assert.True(_scene["winBuff"].activeSelf);
+        PassScreen("win");
         Assert.Equal(0, Playing.CurrentRuneIndex);
         Assert.True(Playing._first);
         Assert.Equal(.25f, Speed("shaman"));
@@ -221,19 +230,8 @@ public class GameTests : IDisposable
         Assert.Equal(new[] { "GameOver" }, ActiveStates);
         Assert.Equal(GameManager.GameState.GameOver, Manager._state);
         Assert.True(Alpha("evilFigure") < .3f);
-        Assert.True(_scene["gameOverBuff"].transform.localScale.x < .2f);
-        TakeOutput();
-        WaitFor(() => !_scene["gameOverBuff"].activeSelf);
-        Assert.Contains("sound: gameOver", TakeOutput());
-        Assert.True(_scene["gameOverText"].activeSelf);
+        PassScreen("gameOver");
         Assert.Equal(1f, Alpha("evilFigure"));
-
-        Key();
-        Wait(.5f);
-        Assert.Equal(1f, Alpha("gameOverText"));
-        Key();
-        WaitFor(() => _scene["Playing"].activeSelf);
-        Assert.Equal(new[] { "Playing" }, ActiveStates);
         Assert.Equal(.25f, Speed("evilGuy"));
     }
 
