@@ -47,6 +47,7 @@ public class GameOver : MonoBehaviour
                         _toInactive[k].GetComponent<SpriteRenderer>().material.color = Color.white;
                         _toInactive[k].SetActive(false);
                     }
+                    break;
                 }
             }
         }

@@ -47,6 +47,7 @@ public class Win : MonoBehaviour
                         _toInactive[k].GetComponent<SpriteRenderer>().material.color = Color.white;
                         _toInactive[k].SetActive(false);
                     }
+                    break;
                 }
             }
         }

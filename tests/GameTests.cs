@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using PlayState = Playing.PlayState;
@@ -75,9 +76,14 @@ public class GameTests : IDisposable
     /// <summary>
     /// A Win or Game Over screen: its buff grows from a dot, plays the sound and shows the text; a key
     /// before the screen's timer is ignored, and one after it fades the text out and starts play again.
+    /// A second object listed to fade with the text comes back opaque too.
     /// </summary>
     private void PassScreen(string prefix)
     {
+        GameObject second = new GameObject(prefix + "Second");
+        second.AddComponent<SpriteRenderer>();
+        MonoBehaviour screen = _scene[prefix + "Text"].transform.parent.GetComponent<MonoBehaviour>();
+        screen.GetType().GetField("_toInactive", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(screen, new[] { _scene[prefix + "Text"], second });
         Assert.True(_scene[prefix + "Buff"].transform.localScale.x < .2f);
         TakeOutput();
         WaitFor(() => !_scene[prefix + "Buff"].activeSelf);
@@ -92,6 +98,7 @@ public class GameTests : IDisposable
         Assert.Equal(new[] { "Playing" }, ActiveStates);
         Assert.False(_scene[prefix + "Text"].activeSelf);
         Assert.True(_scene[prefix + "Buff"].activeSelf);
+        Assert.Equal(1f, second.GetComponent<SpriteRenderer>().material.color.a);
     }
 
     [Fact]
