@@ -114,7 +114,7 @@ public class Scene
     /// <summary>
     /// Fills a private [SerializeField], as the inspector does.
     /// </summary>
-    private static void Set(object script, string field, object value)
+    public static void Set(object script, string field, object value)
     {
         script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, value);
     }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using PlayState = Playing.PlayState;
@@ -83,7 +82,7 @@ public class GameTests : IDisposable
         GameObject second = new GameObject(prefix + "Second");
         second.AddComponent<SpriteRenderer>();
         MonoBehaviour screen = _scene[prefix + "Text"].transform.parent.GetComponent<MonoBehaviour>();
-        screen.GetType().GetField("_toInactive", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(screen, new[] { _scene[prefix + "Text"], second });
+        Scene.Set(screen, "_toInactive", new[] { _scene[prefix + "Text"], second });
         Assert.True(_scene[prefix + "Buff"].transform.localScale.x < .2f);
         TakeOutput();
         WaitFor(() => !_scene[prefix + "Buff"].activeSelf);
