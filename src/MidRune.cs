@@ -35,8 +35,6 @@ public class MidRune : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Playing.PlayState state = _playing.State;
-
         // During the warm-up the rune stays hidden at zero alpha, so it fades in afterwards.
         if (_playing._first)
         {

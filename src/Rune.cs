@@ -17,7 +17,6 @@ public class Rune : MonoBehaviour
     {
         IsMoving = false;
         IsActive = true;
-        var name = gameObject.name;
 
         // The object name sets the Id; it must match the MidRune ids.
         if (name == "cham")
