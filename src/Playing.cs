@@ -213,28 +213,28 @@ public class Playing : MonoBehaviour
         List<int> runeIndices = new List<int>() { -1, -1, -1, -1, -1 };
         SequenceList = new List<int>() { -1, -1, -1, -1, -1 };
 
-        Dictionary<int, bool> indexCheck = new Dictionary<int, bool>();
-        Dictionary<int, bool> indexCheckRunes = new Dictionary<int, bool>();
+        Dictionary<int, bool> usedPositions = new Dictionary<int, bool>();
+        Dictionary<int, bool> usedSequenceIds = new Dictionary<int, bool>();
 
         for (int i = 0; i < 5; i++)
         {
-            indexCheck.Add(i, false);
-            indexCheckRunes.Add(i, false);
+            usedPositions.Add(i, false);
+            usedSequenceIds.Add(i, false);
         }
 
         // Draws until it hits an unused index, so each of the five values appears exactly once.
         for (int i = 0; i < runeIndices.Count; i++)
         {
-            bool doLoop = false;
+            bool isPicked = false;
 
-            while (!doLoop)
+            while (!isPicked)
             {
-                int index = UnityEngine.Random.Range(0, indexCheck.Count);
+                int index = UnityEngine.Random.Range(0, usedPositions.Count);
 
-                if (indexCheck[index] == false)
+                if (usedPositions[index] == false)
                 {
-                    indexCheck[index] = true;
-                    doLoop = true;
+                    usedPositions[index] = true;
+                    isPicked = true;
                     runeIndices[i] = index;
                 }
             }
@@ -242,16 +242,16 @@ public class Playing : MonoBehaviour
 
         for (int i = 0; i < SequenceList.Count; i++)
         {
-            bool doLoop = false;
+            bool isPicked = false;
 
-            while (!doLoop)
+            while (!isPicked)
             {
-                int index = UnityEngine.Random.Range(0, indexCheckRunes.Count);
+                int index = UnityEngine.Random.Range(0, usedSequenceIds.Count);
 
-                if (indexCheckRunes[index] == false)
+                if (usedSequenceIds[index] == false)
                 {
-                    indexCheckRunes[index] = true;
-                    doLoop = true;
+                    usedSequenceIds[index] = true;
+                    isPicked = true;
                     SequenceList[i] = index;
                 }
             }
